@@ -8,8 +8,9 @@ public class ObjectSpawner : MonoBehaviour
     public GameObject blueCollectible;
     public GameObject hpCollectible;
     public int objectMoveSpeed = 10;
-    bool newObstacle;
     int highestScore = 10;
+    // Depth of the newest row, which scrolls with the track.
+    float lastRow = 100.0f;
 
     // Use this for initialization
     void Start()
@@ -57,16 +58,17 @@ public class ObjectSpawner : MonoBehaviour
         {
             if (i.transform.position.z < -20.0f)
             {
-                // Only an obstacle leaving sets this, so a new row at z = 100 appears per frame in
-                // which at least one obstacle was culled, not per collectible.
-                newObstacle = true;
                 Destroy(i);
             }
         }
 
-        if (newObstacle)
+        // A new row follows the newest one at the rows' spacing of 20, however many rows leave in
+        // a frame and whether or not they hold an obstacle.
+        lastRow -= obstacle.GetComponent<ObjectMovement>().moveSpeed * Time.deltaTime;
+        while (lastRow <= 80.0f)
         {
-            generateObjects(100.0f);
+            lastRow += 20.0f;
+            generateObjects(lastRow);
         }
 
         // highestScore starts at 10 and grows by 50 each time, so speed rises at scores above 10,
@@ -279,8 +281,5 @@ public class ObjectSpawner : MonoBehaviour
         {
             Instantiate(hpCollectible, new Vector3(-4, 3.5f, location), Quaternion.identity);
         }
-        // Cleared here so a single batch of culled obstacles produces one row; Start's seeding
-        // also clears it harmlessly.
-        newObstacle = false;
     }
 }

@@ -17,6 +17,7 @@ public class UIManager : MonoBehaviour
     public GameObject cameraAudio;
     public AudioClip MenuMusic;
     bool mute;
+    bool finished;
 
     void Start()
     {
@@ -65,9 +66,10 @@ public class UIManager : MonoBehaviour
             }
         }
 
-        // Runs every frame after death, so showFinished and its music are triggered repeatedly.
-        if (Time.timeScale == 0 && !playerController.alive)
+        // Shown once after death, so the menu music starts a single time.
+        if (Time.timeScale == 0 && !playerController.alive && !finished)
         {
+            finished = true;
             showFinished();
         }
     }

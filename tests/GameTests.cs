@@ -73,7 +73,7 @@ public class GameTests
     }
 
     [Fact]
-    public void RowsSpawnInLanesAndRenewWhenAnObstacleLeaves()
+    public void RowsSpawnInLanesAndFollowEachOtherAsTheTrackScrolls()
     {
         StartGame(false);
         foreach (var p in Track.Select(t => t.transform.position))
@@ -82,17 +82,18 @@ public class GameTests
             Assert.Contains(p.x, new[] { -4f, 0f, 4f });
             Assert.Contains(p.y, new[] { 1f, 1.5f, 3.5f });
         }
-        // The seeded rows scroll off z = 100; a new row can come out empty, so a few obstacles may
-        // have to leave.
+        var leaving = Track[0];
+        leaving.transform.position = new Vector3(0, 1, -21);
         Engine.Step();
-        for (int i = 0; i < 3 && !Track.Any(t => t.transform.position.z == 100); i++)
+        Assert.DoesNotContain(leaving, Track);
+        // Rows keep coming every 20 units of track even when none with an obstacle leaves.
+        foreach (var item in Track)
         {
-            var leaving = GameObject.FindGameObjectsWithTag("Obstacle")[0];
-            leaving.transform.position = new Vector3(0, 1, -21);
-            Engine.Step();
-            Assert.DoesNotContain(leaving, Track);
+            Object.Destroy(item);
         }
-        Assert.Contains(Track, t => t.transform.position.z == 100);
+        for (int i = 0; i < 300; i++) Engine.Step();
+        Assert.NotEmpty(Track);
+        Assert.All(Track, t => Assert.InRange(t.transform.position.z, 40f, 100f));
     }
 
     [Fact]
@@ -188,6 +189,8 @@ public class GameTests
         Assert.Equal(0, Time.timeScale);
         Assert.True(Shown("GameOverPanel"));
         Engine.Step(0, KeyCode.Escape);
+        // The game-over music starts once.
+        Assert.Equal(2, sounds.ToString().Split("MenuMusic").Length);
         Assert.Equal(0, Time.timeScale);
         Assert.False(Shown("PausePanel"));
     }
