@@ -24,7 +24,15 @@ public class GameTests
     {
         Scenes.UI.LoadLevel("MainGame");
         Engine.Step();
-        foreach (var item in clearTrack ? Track : new GameObject[0])
+        if (clearTrack)
+        {
+            ClearTrack();
+        }
+    }
+
+    static void ClearTrack()
+    {
+        foreach (var item in Track)
         {
             Object.Destroy(item);
         }
@@ -87,10 +95,7 @@ public class GameTests
         Engine.Step();
         Assert.DoesNotContain(leaving, Track);
         // Rows keep coming every 20 units of track even when none with an obstacle leaves.
-        foreach (var item in Track)
-        {
-            Object.Destroy(item);
-        }
+        ClearTrack();
         for (int i = 0; i < 300; i++) Engine.Step();
         Assert.NotEmpty(Track);
         Assert.All(Track, t => Assert.InRange(t.transform.position.z, 40f, 100f));
